@@ -88,10 +88,10 @@ public class enemy_controller : MonoBehaviour {
 		if(other.CompareTag("Bullet")){
 			Damage damage_value = other.gameObject.GetComponent<Damage>();
 			if(damage_value != null){
-				health_value -= damage_value.Damage; 
+				health_value -= damage_value.damage; 
 				// A hit above 80 sends explode to every other soldier still tagged enemy_soldier;
 				// each takes 100 only if within 15 units.
-				if(damage_value.Damage > 80){
+				if(damage_value.damage > 80){
 					GameObject[] enemy_soldier = GameObject.FindGameObjectsWithTag("enemy_soldier");
 					if(enemy_soldier.Length > 0){
 						foreach(GameObject soldier in enemy_soldier){

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Damage : MonoBehaviour {
+
+	public int damage;
+}

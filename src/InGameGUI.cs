@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class InGameGUI : MonoBehaviour {
+
+	public int Mode;
+	public Text soldier_killed_text;
+
+	void update_soldier_killed () {
+		soldier_killed_text.text = GameManager.soldier_killed.ToString();
+	}
+}
