@@ -41,7 +41,7 @@ public class level_tests {
 		Assert.True(s.anim.IsPlaying("fire"));
 		Assert.Contains(others, o => o.transform.position.x >= 9);
 		Assert.Contains(others, o => o.transform.position.x <= -9);
-		// Halted, the soldier lets the firing clip end.
+		// Mode 1 halts the soldier: the firing clip is not replayed.
 		level_layout.gui.Mode = 1;
 		Engine.Frame(64);
 		Assert.False(s.anim.IsPlaying("fire"));
