@@ -15,7 +15,7 @@ public class rotate : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (rotate_along=="y") {
-			transform.Rotate (0, speed, 0);
+			transform.Rotate (0, speed*Time.deltaTime, 0);
 	}
 		else if(rotate_along=="x"){
 			// Speed 10 at 0.02 s per frame turns 0.2 degrees.

@@ -22,7 +22,7 @@ public class level_tests {
 		float d = 10 * Time.deltaTime;
 		StringWriter log = new StringWriter();
 		System.Console.SetOut(log);
-		foreach ((string axis, Vector3 angles) in new[] { ("y", new Vector3(0, 10, 0)), ("x", new Vector3(d, 0, 0)), ("z", new Vector3(0, 0, d)), ("-z", new Vector3(0, 0, -d)), ("Y", default) }) {
+		foreach ((string axis, Vector3 angles) in new[] { ("y", new Vector3(0, d, 0)), ("x", new Vector3(d, 0, 0)), ("z", new Vector3(0, 0, d)), ("-z", new Vector3(0, 0, -d)), ("Y", default) }) {
 			rotate r = new GameObject("wheel " + axis).AddComponent<rotate>();
 			r.rotate_along = axis;
 			Engine.Frame();
