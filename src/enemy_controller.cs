@@ -72,7 +72,7 @@ public class enemy_controller : MonoBehaviour {
 		if(!anim.IsPlaying(current_animation)){
 			anim.CrossFade(current_animation, 0.01f);
 			if(current_animation == animations[5]){
-				GameObject bullet_object = Instantiate(bullet_prefab, bullet_fire_pos.position, Quaternion.identity) as GameObject;
+				GameObject bullet_object = Instantiate(bullet_prefab, bullet_fire_pos.position, Quaternion.identity);
 				enemy_bullet_mover bullets_script = bullet_object.GetComponent<enemy_bullet_mover>();
 				// Integer Random.Range excludes its max, so the x offset is a whole number from -2
 				// to 1, while y uses the float range -1.5 to 0.5.
