@@ -160,7 +160,7 @@ public class enemy_controller : MonoBehaviour {
 					gameObject.tag = "dead_soldier";
 					is_dead = true;
 					agent.Stop();
-					anim.GetComponent<Animation>()[animations[6]].speed = 0.8f;
+					anim[animations[6]].speed = 0.8f;
 					anim.CrossFade(animations[6], 0.01f);
 					current_animation = animations[6];
 					GameManager.soldier_killed ++;
